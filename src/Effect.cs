@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Prefab cache keyed by prefab name, filled once from Resources/Effect.
+/// </summary>
+public class Effect
+{
+	private static Dictionary<string, GameObject> effectDic = new Dictionary<string, GameObject>();
+
+	/// <summary>
+	/// Calling this twice throws on duplicate keys, and so do two prefabs with the same name.
+	/// </summary>
+	public static void Init()
+	{
+		GameObject[] array = Resources.LoadAll<GameObject>("Effect");
+		for (int i = 0; i < array.Length; i++)
+		{
+			Effect.effectDic.Add(array[i].name, array[i]);
+		}
+	}
+
+	/// <summary>
+	/// An unknown name throws KeyNotFoundException.
+	/// </summary>
+	public static void Play(string name, Vector3 pos)
+	{
+		GameObject original = Effect.effectDic[name];
+		UnityEngine.Object.Instantiate(original, pos, original.transform.rotation);
+	}
+}
