@@ -85,25 +85,20 @@ public class ViewHome
 		// Button names are "Item_N"; Substring(5) drops "Item_" and leaves N, e.g. "Item_12" gives
 		// 12.
 		byte id = byte.Parse(UIButton.current.name.Substring(5));
-		// curSelectID changes even when the check fails, so a second click on the same locked item
-		// shows no message.
-		if (curSelectID != id) {
+		if (curSelectID != id && PlotCheck(id)) {
 			curSelectID = id;
-			if(PlotCheck())
-				SelectPlot(curSelectID);
+			SelectPlot(curSelectID);
 		}
 	}
 
 	/// <summary>
 	/// 检查剧情 条件 不满足返回 false 并弹出相应的提示
 	/// </summary>
-	static bool PlotCheck()
+	static bool PlotCheck(byte id)
 	{
 		bool flag = true;
-		Story cur = PlotManage.GetStory(curSelectID);
-		// The hint depends on whether chapter 1 is passed, not on the chapter before the selected
-		// one.
-		Story last = PlotManage.GetStory(1);
+		Story cur = PlotManage.GetStory(id);
+		Story last = PlotManage.GetStory(id - 1);
 		if (!cur.isPay)
 		{
 			flag = false;

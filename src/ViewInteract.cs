@@ -102,15 +102,14 @@ public class ViewInteract
 
 	static void ClickItem()
 	{
-		// The id is stored before the lock check, so a locked click still changes the girl that
-		// touch, secret and stamina refer to, although the display stays on the previous one.
-		curSelectID = byte.Parse(UIButton.current.name.Substring(5));
-		Story story = PlotManage.GetStory(curSelectID);
+		byte id = byte.Parse(UIButton.current.name.Substring(5));
+		Story story = PlotManage.GetStory(id);
 		if (!story.isPass)
 		{
 			ViewMsg.SimpleOpen("过关后解锁");
 			return;
 		}
+		curSelectID = id;
 		SelectPlot(curSelectID);
 	}
 
