@@ -38,8 +38,8 @@ public class ViewResult
         isInit = true;
 
         Panel = ViewGlobal.UIRoot.transform.Find("GamePanel/ResultPanel").gameObject;
-        Success = Panel.transform.Find("Success").GetComponent<UISprite>().gameObject;
-        Fail = Panel.transform.Find("Fail").GetComponent<UISprite>().gameObject;
+        Success = Panel.transform.Find("Success").gameObject;
+        Fail = Panel.transform.Find("Fail").gameObject;
 
         UIButton btn_Home = Panel.transform.Find("Btn_Home").GetComponent<UIButton>();
         EventDelegate.Set(btn_Home.onClick, ClickHome);

@@ -8,6 +8,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using GameServer;
@@ -95,8 +96,14 @@ public sealed class Game : IDisposable
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (!f.IsLiteral && !f.IsInitOnly)
                     f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            if (t.TypeInitializer != null)
-                t.TypeInitializer.Invoke(null, null);
+            if (t.TypeInitializer == null)
+                continue;
+            // Reflection won't run a type initializer twice; a call from IL does.
+            DynamicMethod again = new DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);
+            ILGenerator il = again.GetILGenerator();
+            il.Emit(OpCodes.Call, t.TypeInitializer);
+            il.Emit(OpCodes.Ret);
+            again.Invoke(null, null);
         }
     }
 
@@ -113,7 +120,7 @@ public sealed class Game : IDisposable
         Stopwatch clock = Stopwatch.StartNew();
         while (!condition())
         {
-            Assert.True(clock.Elapsed.TotalSeconds < 15, "timed out; the screen:\n" + Screen);
+            Assert.True(clock.Elapsed.TotalSeconds < 15, "timed out; the screen:\n" + Screen + "the log:\n" + string.Join("\n", UnityEngine.Debug.Lines));
             Host.Frame(0.02f);
             Thread.Sleep(2);
         }
@@ -127,7 +134,10 @@ public sealed class Game : IDisposable
     /// <summary>Whether the screen lists the object at that path.</summary>
     public bool Shows(string path)
     {
-        return Screen.Contains("\n" + path + "  ") || Screen.StartsWith(path + "  ");
+        foreach (string line in Screen.Split('\n'))
+            if (line == path || line.StartsWith(path + "  "))
+                return true;
+        return false;
     }
 
     /// <summary>Clicks a shown button, then lets half a second of game time pass.</summary>
@@ -182,14 +192,28 @@ public sealed class Game : IDisposable
         Click("GamePanel/ResultPanel/Btn_Home");
     }
 
-    /// <summary>What the server keeps for the user, as a login answers it.</summary>
-    public Hashtable ServerData(string id)
+    /// <summary>Chapter 1 entered from home and played to the ending of that button, then back home.</summary>
+    public void PlayChapter1(string button)
+    {
+        Click("HomePanel/Home/Des/Info/Btn_Enter");
+        Play(button);
+        Click("GamePanel/ResultPanel/Btn_Home");
+    }
+
+    /// <summary>Posts the fields to the server as the game does; the data of its answer.</summary>
+    public Hashtable Post(string path, Hashtable fields)
     {
         using (HttpClient http = new HttpClient())
         {
-            FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string> { { "msg", "{\"ID\":\"" + id + "\"}" } });
-            string reply = http.PostAsync("http://127.0.0.1:" + Port + "/Login/UserInfo/", form).Result.Content.ReadAsStringAsync().Result;
+            FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string> { { "msg", NGUIJson.jsonEncode(fields) } });
+            string reply = http.PostAsync("http://127.0.0.1:" + Port + path, form).Result.Content.ReadAsStringAsync().Result;
             return (Hashtable)((Hashtable)NGUIJson.jsonDecode(reply))["data"];
         }
+    }
+
+    /// <summary>What the server keeps for the user, as a login answers it.</summary>
+    public Hashtable ServerData(string id)
+    {
+        return Post("/Login/UserInfo/", new Hashtable { { "ID", id } });
     }
 }

@@ -118,7 +118,7 @@ namespace UnityEngine
 
         /// <summary>
         /// The text screen: every shown object under UIRoot that holds a widget, button, bar or input,
-        /// by path; then the other objects at the scene's root and what each audio source plays.
+        /// or has no children, by path; then the other objects at the scene's root and what each audio source plays.
         /// </summary>
         public static string Screen()
         {
@@ -143,8 +143,9 @@ namespace UnityEngine
                     else if (c is UIButton)
                         parts.Add("[button]");
                 }
-                if (parts.Count > 0)
-                    sb.Append(kv.Key).Append("  ").AppendLine(string.Join("  ", parts));
+                // A leaf without a widget stands for the scene's art there.
+                if (parts.Count > 0 || kv.Value.transform.children.Count == 0)
+                    sb.AppendLine((kv.Key + "  " + string.Join("  ", parts)).TrimEnd());
             }
             sb.Append("scene: ").AppendLine(string.Join(", ", Scene.roots.Where(t => t.gameObject.activeSelf && t.gameObject.tag != "UIRoot").Select(t => t.name)));
             foreach (GameObject go in Scene.All())
