@@ -97,13 +97,17 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>Fills the input at a shown path (the scene holds one there).</summary>
         public static bool Type(string path, string text)
         {
-            UIInput input = Shown<UIInput>(path);
-            if (input == null)
-                return false;
-            input.value = text;
-            return true;
+            GameObject.FindWithTag("UIRoot").transform.Find(path);
+            foreach (KeyValuePair<string, GameObject> kv in Shown())
+                if (kv.Key == path)
+                {
+                    kv.Value.GetComponent<UIInput>().value = text;
+                    return true;
+                }
+            return false;
         }
 
         /// <summary>The key counts as pressed during the next frame.</summary>
