@@ -58,9 +58,10 @@ namespace UnityEngine
 
         static void Collect(Transform t, string path, List<KeyValuePair<string, GameObject>> list)
         {
-            if (!t.gameObject.activeSelf || t.gameObject.destroyed || !InView(t))
+            if (!t.gameObject.activeSelf || t.gameObject.destroyed)
                 return;
-            list.Add(new KeyValuePair<string, GameObject>(path, t.gameObject));
+            if (InView(t))
+                list.Add(new KeyValuePair<string, GameObject>(path, t.gameObject));
             foreach (Transform c in t)
                 Collect(c, path + "/" + c.name, list);
         }
