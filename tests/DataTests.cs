@@ -16,7 +16,7 @@ public class DataTests
             Assert.Equal(13, stories.Count);
             for (byte id = 0; id < 13; id++)
             {
-                Coroutine init = CoroutineRunner.StartCoroutineRunner(PlotData.Init(id));
+                CoroutineRunner.StartCoroutineRunner(PlotData.Init(id));
                 g.Run(1);
                 Hashtable buttons = (Hashtable)PlotData.progressData["btn"], choices = (Hashtable)PlotData.progressData["choose"];
                 Queue<int> todo = new Queue<int>();
