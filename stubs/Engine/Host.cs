@@ -66,20 +66,16 @@ namespace UnityEngine
                 Collect(c, path + "/" + c.name, list);
         }
 
-        static T Shown<T>(string path) where T : Behaviour
+        /// <summary>The shown objects at that path, in screen order.</summary>
+        static IEnumerable<GameObject> ShownAt(string path)
         {
-            foreach (KeyValuePair<string, GameObject> kv in Shown())
-                if (kv.Key == path)
-                    foreach (Component c in kv.Value.components)
-                        if (c is T && !c.destroyed && ((T)c).enabled)
-                            return (T)c;
-            return null;
+            return Shown().Where(kv => kv.Key == path).Select(kv => kv.Value);
         }
 
         /// <summary>Clicks a shown button, with UIButton.current set while its onClick runs; false where there is none.</summary>
         public static bool Click(string path)
         {
-            UIButton button = Shown<UIButton>(path);
+            UIButton button = ShownAt(path).SelectMany(go => go.components).OfType<UIButton>().FirstOrDefault(b => !b.destroyed && b.enabled);
             if (button == null)
                 return false;
             UIButton.current = button;
@@ -102,13 +98,11 @@ namespace UnityEngine
         public static bool Type(string path, string text)
         {
             GameObject.FindWithTag("UIRoot").transform.Find(path);
-            foreach (KeyValuePair<string, GameObject> kv in Shown())
-                if (kv.Key == path)
-                {
-                    kv.Value.GetComponent<UIInput>().value = text;
-                    return true;
-                }
-            return false;
+            GameObject shown = ShownAt(path).FirstOrDefault();
+            if (shown == null)
+                return false;
+            shown.GetComponent<UIInput>().value = text;
+            return true;
         }
 
         /// <summary>The key counts as pressed during the next frame.</summary>
