@@ -43,9 +43,16 @@ public class LoginTests
     {
         using (Game g = new Game("--channel", "XIAOMI"))
         {
-            g.Login();
-            Assert.Equal("sdk-guest", g.Label("TipPanel/Label"));
-            Assert.Equal("10001", PlayerInfo.ID);
+            g.Home();
+            Assert.Equal("sdk-guest", PlayerInfo.ID);
+            using (Game again = g.Restart("--channel", "XIAOMI"))
+            {
+                again.Login();
+                Assert.Equal("sdk-guest", again.Label("TipPanel/Label"));
+                Assert.Equal("sdk-guest", PlayerInfo.ID);
+                Assert.True(PlotManage.GetStory(0).isPass);
+                Assert.False(PlotManage.InGame);
+            }
         }
         using (Game g = new Game("--force-login", "10002"))
         {

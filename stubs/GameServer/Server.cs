@@ -166,7 +166,10 @@ namespace GameServer
                 {
                     if (!users.TryGetValue(id, out user))
                     {
-                        id = (nextId++).ToString();
+                        while (id == "-1" || users.ContainsKey(id))
+                        {
+                            id = (nextId++).ToString();
+                        }
                         user = new User();
                         users[id] = user;
                     }
