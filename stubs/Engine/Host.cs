@@ -97,6 +97,7 @@ namespace UnityEngine
         /// <summary>Fills the input at a shown path (the scene holds one there).</summary>
         public static bool Type(string path, string text)
         {
+            // Transform.Find makes the input there, as the scene holds it, if the code has not touched it yet.
             GameObject.FindWithTag("UIRoot").transform.Find(path);
             GameObject shown = ShownAt(path).FirstOrDefault();
             if (shown == null)
