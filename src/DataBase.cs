@@ -137,5 +137,6 @@ public class DataBase
 		ES2.Save<string>(textAsset.text, DataBase.dynamicPath + file + "Progress.txt");
 		File.WriteAllBytes(DataBase.dynamicPath + file + "data", www.bytes);
 		www.assetBundle.Unload(true);
+		www.Dispose();
 	}
 }

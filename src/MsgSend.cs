@@ -18,51 +18,45 @@ public class MsgSend : MonoBehaviour
         }
     }
 
-    private CallBack curCallBack;
-    private WWWForm curForm;
-    private string curUrl;
     public void Send(string url, WWWForm form, CallBack callBack)
     {
-        curCallBack = callBack;
-        curForm = form;
-        curUrl = url;
-
-        StartCoroutine(IESend());
+        StartCoroutine(IESend(url, form, callBack));
 
     }
 
     public void Send(string url, WWWForm form)
     {
-        curCallBack = null;
-        curForm = form;
-        curUrl = url;
-
-        StartCoroutine(IESend());
+        StartCoroutine(IESend(url, form, null));
 
     }
 
-    IEnumerator IESend()
+    IEnumerator IESend(string url, WWWForm form, CallBack callBack)
     {
         ViewMsg.NetBoxEnable(true);
-        WWW respond = new WWW(curUrl, curForm);
+        WWW respond = new WWW(url, form);
         yield return respond;
         ViewMsg.NetBoxEnable(false);
 
-        if (respond.error != null)
+        try
         {
-            Debug.Log("Err:" + respond.error);
-            ViewMsg.Open("同步失败！保持网络通畅哦！", ReConnect);
+            if (respond.error != null)
+            {
+                Debug.Log("Err:" + respond.error);
+                ViewMsg.Open("同步失败！保持网络通畅哦！", () => ReConnect(url, form, callBack));
+            }
+            else
+            {
+                DataParse(respond.text.Trim(), callBack);
+            }
         }
-        else
+        finally
         {
-            DataParse(respond.text.Trim());
+            respond.Dispose();
         }
-
-        respond.Dispose();
     }
 
 
-    private void DataParse(string dataStr)
+    private void DataParse(string dataStr, CallBack callBack)
     {
         Debug.Log("respond:" + dataStr);
 
@@ -79,16 +73,16 @@ public class MsgSend : MonoBehaviour
         {
             Hashtable respond = (Hashtable)table["data"];
 
-            if (curCallBack != null)
+            if (callBack != null)
             {
-                curCallBack(respond);
+                callBack(respond);
             }
         }
     }
 
-    void ReConnect()
+    void ReConnect(string url, WWWForm form, CallBack callBack)
     {
-        StartCoroutine(IESend());
+        StartCoroutine(IESend(url, form, callBack));
     }
 
 

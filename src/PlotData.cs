@@ -72,6 +72,7 @@ public class PlotData : MonoBehaviour
 
     public static Texture GetImage(byte id)
     {
+        if (!bgImageList.ContainsKey(id)) return null;
         return bgImageList[id];
     }
 
@@ -107,6 +108,7 @@ public class PlotData : MonoBehaviour
 
     public static Texture GetWidget(int id)
     {
+        if (!widgetList.ContainsKey(id)) return null;
         return widgetList[id];
     }
 
@@ -150,25 +152,26 @@ public class PlotData : MonoBehaviour
         else
         {
             assetPublic = assetWww.assetBundle;
+            UnityEngine.Object[] assets = assetPublic.LoadAllAssets();
+            assetPublic.Unload(false);
+            foreach (UnityEngine.Object o in assets)
+            {
+                if (o.name.StartsWith("bg"))
+                {
+                    bgImageList.Add(byte.Parse(o.name.Substring(3)), o as Texture);
+                }
+                else if (o.name.StartsWith("mu"))
+                {
+                    soundList.Add(byte.Parse(o.name.Substring(3)), o as AudioClip);
+                }
+                else if (o.name.StartsWith("wi"))
+                {
+                    widgetList.Add(int.Parse(o.name.Substring(3)), o as Texture);
+                }
+            }
+            NGUIDebug.Log("公共资源加载成功:");
         }
-        UnityEngine.Object[] assets = assetPublic.LoadAllAssets();
-        assetPublic.Unload(false);
-        foreach (UnityEngine.Object o in assets)
-        {
-            if (o.name.StartsWith("bg"))
-            {
-                bgImageList.Add(byte.Parse(o.name.Substring(3)), o as Texture);
-            }
-            else if (o.name.StartsWith("mu"))
-            {
-                soundList.Add(byte.Parse(o.name.Substring(3)), o as AudioClip);
-            }
-            else if (o.name.StartsWith("wi"))
-            {
-                widgetList.Add(int.Parse(o.name.Substring(3)), o as Texture);
-            }
-        }
-        NGUIDebug.Log("公共资源加载成功:");
+        assetWww.Dispose();
         NGUIDebug.Log("私有资源加载：" + path + "GameAsset/story_" + plotID + "/asset");
         assetWww = new WWW(path + "GameAsset/story_" + plotID + "/asset");
         yield return assetWww;
@@ -179,7 +182,7 @@ public class PlotData : MonoBehaviour
         else
         {
             assetPrivate = assetWww.assetBundle;
-            assets = assetPrivate.LoadAllAssets();
+            UnityEngine.Object[] assets = assetPrivate.LoadAllAssets();
             assetPrivate.Unload(false);
             foreach (UnityEngine.Object o in assets)
             {
@@ -196,9 +199,9 @@ public class PlotData : MonoBehaviour
                     widgetList.Add(int.Parse(o.name.Substring(3)), o as Texture);
                 }
             }
-            assetWww.Dispose();
             NGUIDebug.Log("私有资源加载成功");
         }
+        assetWww.Dispose();
     }
 
     private static void TestDataInit()
@@ -238,6 +241,7 @@ public class PlotData : MonoBehaviour
 
             data.Unload(false);
         }
+        assetWww.Dispose();
     }
 
     private static void ReadBaseEvent(string dataStr)
@@ -389,6 +393,7 @@ public class PlotData : MonoBehaviour
                 roleList.Add(byte.Parse(o.name.Substring(5)), roleOb.GetComponent<Role>());
             }
         }
+        assetWww.Dispose();
         NGUIDebug.Log("角色加载加载成功:" + roleList.Count);
     }
 

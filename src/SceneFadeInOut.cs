@@ -65,7 +65,6 @@ public class SceneFadeInOut : MonoBehaviour
         if (fadeTexture.color.a >= 0.95f)
         {
             fadeTexture.color = Color.black;
-            fadeTexture.enabled = false;
             fadeOut = false;
         }
     }

@@ -19,9 +19,10 @@ public class ViewNav
 		Init();
 		Panel.SetActive(true);
 		SoundManage.PlayMain();
+		// Open always returns to Home, so the tab left open before is hidden first.
+		if (curPanel != null && curPanel != Home)
+			curPanel.SetActive(false);
 		ViewHome.Open();
-		// Open always returns to Home, so the other tabs must be hidden in the scene as curPanel
-		// only tracks Home here.
 		curPanel = Home;
 	}
 

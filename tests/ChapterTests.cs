@@ -70,6 +70,22 @@ public class ChapterTests
     }
 
     [Fact]
+    public void AStoryPlaysToItsEndWhenTheSharedBundleFailsToLoad()
+    {
+        using (Game g = new Game())
+        {
+            g.Until(() => g.Shows("LoginPanel/Btn_Login"));
+            string copy = Path.Combine(g.SaveDir, "NoPublic");
+            Directory.CreateDirectory(Path.Combine(copy, "GameAsset/story_0"));
+            File.Copy(Path.Combine(Application.streamingAssetsPath, "GameAsset/story_0/data"), Path.Combine(copy, "GameAsset/story_0/data"));
+            DataBase.defaultPath = "File:///" + copy;
+            g.Login();
+            g.Play("1");
+            Assert.True(g.Shows("GamePanel/ResultPanel/Success"));
+        }
+    }
+
+    [Fact]
     public void WithoutChickensEnteringOffersThemAndUnpaidBillingChangesNothing()
     {
         using (Game g = new Game())

@@ -95,7 +95,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void ALoginThatFindsNoServerCanBeRetried()
+    public void ALoginThatFindsNoServerCanBeRetriedWhileOtherRequestsGoOut()
     {
         using (Game g = new Game())
         {
@@ -104,9 +104,16 @@ public class LoginTests
             g.Click("LoginPanel/Btn_Login");
             g.Until(() => g.Message == "同步失败！保持网络通畅哦！");
             g.StartServer();
-            g.Click("MsgPanel/Content/btn_Confirm");
+            // The test key sends a login of its own (answered with "haha") after the failed one.
+            Host.Key("C");
+            g.Run(0.1f);
+            g.Idle();
+            // The retry goes out with another request at once; each answer reaches its own caller.
+            Host.Click("MsgPanel/Content/btn_Confirm");
+            Host.Key("C");
             g.Until(() => PlotManage.InGame);
-            Assert.Equal("10001", PlayerInfo.ID);
+            g.Idle();
+            Assert.Equal(2, Debug.Lines.FindAll(line => line == "haha").Count);
         }
     }
 }

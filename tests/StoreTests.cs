@@ -27,6 +27,11 @@ public class StoreTests
             g.Click("HomePanel/BottomNav/Btn_Home");
             Assert.False(g.Shows("HomePanel/Option/Btn_Music"));
             Assert.True(g.Shows("HomePanel/Home/Des/Info/Btn_Enter"));
+            // The navigation closed on another tab opens on Home alone.
+            g.Click("HomePanel/BottomNav/Btn_Store");
+            ViewNav.Close();
+            ViewNav.Open();
+            Assert.False(g.Shows("HomePanel/Store/Item_0"));
         }
     }
 
