@@ -95,7 +95,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void ALoginThatFindsNoServerCanBeRetriedWhileAnotherRequestGoesOut()
+    public void ALoginThatFindsNoServerCanBeRetriedAndAnswersReachTheirOwnCallers()
     {
         using (Game g = new Game())
         {
@@ -104,13 +104,15 @@ public class LoginTests
             g.Click("LoginPanel/Btn_Login");
             g.Until(() => g.Message == "同步失败！保持网络通畅哦！");
             g.StartServer();
-            // The retry goes out with the test key's own login (answered with "haha") at once; each
-            // answer reaches its own caller.
-            Host.Click("MsgPanel/Content/btn_Confirm");
-            Host.Key("C");
+            g.Click("MsgPanel/Content/btn_Confirm");
             g.Until(() => PlotManage.InGame);
-            g.Idle();
-            Assert.Contains("haha", Debug.Lines);
+            Assert.Equal("10001", PlayerInfo.ID);
+            // A save and the test key's login (answered with "haha") go out at once.
+            int answers = Debug.Lines.FindAll(line => line.StartsWith("respond:")).Count;
+            MainControl.DataSave();
+            Host.Key("C");
+            g.Until(() => Debug.Lines.FindAll(line => line.StartsWith("respond:")).Count == answers + 2);
+            Assert.Single(Debug.Lines.FindAll(line => line == "haha"));
         }
     }
 }
