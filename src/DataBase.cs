@@ -32,44 +32,28 @@ public class DataBase
 	public static void Init()
 	{
 		Application.targetFrameRate = 0;
-		NGUIDebug.Log(new object[]
-		{
-			"width:" + Screen.width + " hight:" + Screen.height
-		});
+		NGUIDebug.Log("width:" + Screen.width + " hight:" + Screen.height);
 		if (Application.platform == RuntimePlatform.IPhonePlayer)
 		{
-			DataBase.curPlatform = "IOS";
+			curPlatform = "IOS";
 			// On these platforms WWW needs a file URL to read StreamingAssets; on Android the path
 			// is already URL-ready.
-			DataBase.defaultPath = "File:///" + Application.streamingAssetsPath;
-			DataBase.dynamicPath = Application.persistentDataPath + "/";
+			defaultPath = "File:///" + Application.streamingAssetsPath;
+			dynamicPath = Application.persistentDataPath + "/";
 		}
 		else if (Application.platform == RuntimePlatform.Android)
 		{
-			DataBase.curPlatform = "Android";
-			DataBase.defaultPath = Application.streamingAssetsPath;
-			DataBase.dynamicPath = Application.persistentDataPath + "/../../../../Constellation/";
+			curPlatform = "Android";
+			defaultPath = Application.streamingAssetsPath;
+			dynamicPath = Application.persistentDataPath + "/../../../../Constellation/";
 		}
 		else
 		{
-			DataBase.curPlatform = "Windows";
-			DataBase.defaultPath = "File:///" + Application.streamingAssetsPath;
-			DataBase.dynamicPath = Application.persistentDataPath + "/../../../../Constellation/";
+			curPlatform = "Windows";
+			defaultPath = "File:///" + Application.streamingAssetsPath;
+			dynamicPath = Application.persistentDataPath + "/../../../../Constellation/";
 		}
-		NGUIDebug.Log(new object[]
-		{
-			string.Concat(new string[]
-			{
-				"defaultPath:",
-				DataBase.defaultPath,
-				"\ndynamicPath:",
-				DataBase.dynamicPath,
-				"\ncurPlatform:",
-				DataBase.curPlatform,
-				"\nDeviceID:",
-				PlayerInfo.DeviceID
-			})
-		});
+		NGUIDebug.Log("defaultPath:" + defaultPath + "\ndynamicPath:" + dynamicPath + "\ncurPlatform:" + curPlatform + "\nDeviceID:" + PlayerInfo.DeviceID);
 	}
 
 	/// <summary>
@@ -78,7 +62,7 @@ public class DataBase
 	/// </summary>
 	public static bool IsExistsFile()
 	{
-		return ES2.Exists(DataBase.dynamicPath + "Constellation.txt");
+		return ES2.Exists(dynamicPath + "Constellation.txt");
 	}
 
 	/// <summary>
@@ -87,15 +71,12 @@ public class DataBase
 	/// </summary>
 	public static IEnumerator FileConfig()
 	{
-		ES2.Save<string>(PlayerInfo.DeviceID, DataBase.dynamicPath + "Constellation.txt");
-		Directory.CreateDirectory(DataBase.dynamicPath + "/GameAsset/public");
+		ES2.Save(PlayerInfo.DeviceID, dynamicPath + "Constellation.txt");
+		Directory.CreateDirectory(dynamicPath + "/GameAsset/public");
 		for (int i = 1; i < 13; i++)
 		{
-			yield return CoroutineRunner.StartCoroutineRunner(DataBase.CopyPlotData("/GameAsset/story_" + i + "/"));
-			NGUIDebug.Log(new object[]
-			{
-				"story_" + i + "  OK"
-			});
+			yield return CoroutineRunner.StartCoroutineRunner(CopyPlotData("/GameAsset/story_" + i + "/"));
+			NGUIDebug.Log("story_" + i + "  OK");
 			ViewFileConfig.ShowFileLabel("story_" + i + "  OK");
 		}
 	}
@@ -103,7 +84,7 @@ public class DataBase
 	public static void CopyFile(string file)
 	{
 		TextAsset textAsset = Resources.Load<TextAsset>(file);
-		ES2.Save<string>(textAsset.text, DataBase.dynamicPath + file + ".txt");
+		ES2.Save(textAsset.text, dynamicPath + file + ".txt");
 	}
 
 	/// <summary>
@@ -111,16 +92,13 @@ public class DataBase
 	/// </summary>
 	private static IEnumerator CopyPlotAsset(string file)
 	{
-		WWW www = new WWW(DataBase.defaultPath + file);
+		WWW www = new WWW(defaultPath + file);
 		yield return www;
 		if (www.error != null)
 		{
-			NGUIDebug.Log(new object[]
-			{
-				"err:" + www.error
-			});
+			NGUIDebug.Log("err:" + www.error);
 		}
-		File.WriteAllBytes(DataBase.dynamicPath + file, www.bytes);
+		File.WriteAllBytes(dynamicPath + file, www.bytes);
 		www.assetBundle.Unload(true);
 	}
 
@@ -130,12 +108,12 @@ public class DataBase
 	/// </summary>
 	public static IEnumerator CopyPlotData(string file)
 	{
-		WWW www = new WWW(DataBase.defaultPath + file + "data");
+		WWW www = new WWW(defaultPath + file + "data");
 		yield return www;
 		AssetBundle assetBundle = www.assetBundle;
 		TextAsset textAsset = assetBundle.LoadAsset<TextAsset>("Progress");
-		ES2.Save<string>(textAsset.text, DataBase.dynamicPath + file + "Progress.txt");
-		File.WriteAllBytes(DataBase.dynamicPath + file + "data", www.bytes);
+		ES2.Save(textAsset.text, dynamicPath + file + "Progress.txt");
+		File.WriteAllBytes(dynamicPath + file + "data", www.bytes);
 		www.assetBundle.Unload(true);
 		www.Dispose();
 	}
