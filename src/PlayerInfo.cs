@@ -34,7 +34,7 @@ public class PlayerInfo : MonoBehaviour
 	{
 		get
 		{
-			return PlayerInfo.version;
+			return version;
 		}
 	}
 
@@ -42,7 +42,7 @@ public class PlayerInfo : MonoBehaviour
 	{
 		get
 		{
-			return PlayerInfo.id;
+			return id;
 		}
 	}
 
@@ -50,7 +50,7 @@ public class PlayerInfo : MonoBehaviour
 	{
 		get
 		{
-			return PlayerInfo.chicken;
+			return chicken;
 		}
 	}
 
@@ -58,7 +58,7 @@ public class PlayerInfo : MonoBehaviour
 	{
 		get
 		{
-			return PlayerInfo.plotUnlockState;
+			return plotUnlockState;
 		}
 	}
 
@@ -66,7 +66,7 @@ public class PlayerInfo : MonoBehaviour
 	{
 		get
 		{
-			return PlayerInfo.maxChicken;
+			return maxChicken;
 		}
 	}
 
@@ -74,7 +74,7 @@ public class PlayerInfo : MonoBehaviour
 	{
 		get
 		{
-			return PlayerInfo.plotStr;
+			return plotStr;
 		}
 	}
 
@@ -82,7 +82,7 @@ public class PlayerInfo : MonoBehaviour
 	{
 		get
 		{
-			return PlayerInfo.girlStr;
+			return girlStr;
 		}
 	}
 
@@ -91,13 +91,13 @@ public class PlayerInfo : MonoBehaviour
 	/// </summary>
 	public static void InitID()
 	{
-		PlayerInfo.id = PlayerPrefs.GetString("ID", "-1");
+		id = PlayerPrefs.GetString("ID", "-1");
 	}
 
 	public static void SetID(string uid)
 	{
-		PlayerInfo.id = uid;
-		PlayerPrefs.SetString("ID", PlayerInfo.id);
+		id = uid;
+		PlayerPrefs.SetString("ID", id);
 	}
 
 	/// <summary>
@@ -106,9 +106,8 @@ public class PlayerInfo : MonoBehaviour
 	/// </summary>
 	public static int GetLeaveTotalMinutes()
 	{
-		DateTime d = DateTime.Parse(PlayerPrefs.GetString("LeaveTime", "2015-05-07"));
-		TimeSpan timeSpan = DateTime.Now - d;
-		return (int)timeSpan.TotalMinutes;
+		DateTime leaveTime = DateTime.Parse(PlayerPrefs.GetString("LeaveTime", "2015-05-07"));
+		return (int)(DateTime.Now - leaveTime).TotalMinutes;
 	}
 
 	/// <summary>
@@ -117,14 +116,14 @@ public class PlayerInfo : MonoBehaviour
 	/// </summary>
 	public static void Init()
 	{
-		int leaveTotalMinutes = PlayerInfo.GetLeaveTotalMinutes();
-		PlayerInfo.chicken = PlayerPrefs.GetInt("Chicken", 7);
-		if (PlayerInfo.chicken < 7)
+		int leaveTotalMinutes = GetLeaveTotalMinutes();
+		chicken = PlayerPrefs.GetInt("Chicken", 7);
+		if (chicken < 7)
 		{
-			int num = 7 - PlayerInfo.chicken;
-			num = Mathf.Min(num, leaveTotalMinutes);
-			PlayerInfo.chicken += num;
-			PlayerPrefs.SetInt("Chicken", PlayerInfo.chicken);
+			int refill = 7 - chicken;
+			refill = Mathf.Min(refill, leaveTotalMinutes);
+			chicken += refill;
+			PlayerPrefs.SetInt("Chicken", chicken);
 		}
 	}
 
@@ -134,12 +133,12 @@ public class PlayerInfo : MonoBehaviour
 	/// </summary>
 	public static void InfoSync(Hashtable table)
 	{
-		PlayerInfo.SetID(table["userID"].ToString());
-		PlayerInfo.plotUnlockState = table["plotUnlockState"].ToString();
-		PlayerInfo.maxChicken = ((!table["maxChicken"].ToString().Equals("1")) ? false : true);
-		PlayerInfo.plotStr = table["plotStr"].ToString();
-		PlayerInfo.girlStr = table["girlStr"].ToString();
-		PlayerInfo.VersionCheck(table["version"].ToString());
+		SetID(table["userID"].ToString());
+		plotUnlockState = table["plotUnlockState"].ToString();
+		maxChicken = table["maxChicken"].ToString().Equals("1");
+		plotStr = table["plotStr"].ToString();
+		girlStr = table["girlStr"].ToString();
+		VersionCheck(table["version"].ToString());
 	}
 
 	/// <summary>
@@ -147,22 +146,22 @@ public class PlayerInfo : MonoBehaviour
 	/// </summary>
 	public static void ChickenAdd()
 	{
-		PlayerInfo.chicken++;
-		PlayerPrefs.SetInt("Chicken", PlayerInfo.chicken);
+		chicken++;
+		PlayerPrefs.SetInt("Chicken", chicken);
 		ViewHome.ChickenBarUpdate();
 	}
 
 	public static void ChickenSub()
 	{
-		PlayerInfo.chicken--;
-		PlayerPrefs.SetInt("Chicken", PlayerInfo.chicken);
+		chicken--;
+		PlayerPrefs.SetInt("Chicken", chicken);
 		ViewHome.ChickenBarUpdate();
 	}
 
 	public static void ChickenFull()
 	{
-		PlayerInfo.chicken = 7;
-		PlayerPrefs.SetInt("Chicken", PlayerInfo.chicken);
+		chicken = 7;
+		PlayerPrefs.SetInt("Chicken", chicken);
 		ViewHome.ChickenBarUpdate();
 	}
 
@@ -172,15 +171,9 @@ public class PlayerInfo : MonoBehaviour
 	/// </summary>
 	private static void VersionCheck(string ver)
 	{
-		string[] array = ver.Split(new char[]
-		{
-			'.'
-		});
-		string[] array2 = PlayerInfo.version.Split(new char[]
-		{
-			'.'
-		});
-		if (int.Parse(array2[0]) < int.Parse(array[0]))
+		string[] serverVersion = ver.Split('.');
+		string[] localVersion = version.Split('.');
+		if (int.Parse(localVersion[0]) < int.Parse(serverVersion[0]))
 		{
 			ViewMsg.OpenWarn("当前版本过低，请更新");
 		}
