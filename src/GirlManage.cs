@@ -18,11 +18,11 @@ public class GirlManage
 	{
 		get
 		{
-			if (GirlManage.instance == null)
+			if (instance == null)
 			{
-				GirlManage.instance = new GirlManage();
+				instance = new GirlManage();
 			}
-			return GirlManage.instance;
+			return instance;
 		}
 	}
 
@@ -33,7 +33,7 @@ public class GirlManage
 	public Girl GetGirl(int id)
 	{
 		// id is a list index, not modelId.
-		return this.girlList[id];
+		return girlList[id];
 	}
 
 	/// <summary>
@@ -52,30 +52,30 @@ public class GirlManage
 		for (int i = 0; i < arrayList.Count; i++)
 		{
 			Hashtable hashtable = (Hashtable)arrayList[i];
-			int num = int.Parse(hashtable["modelId"].ToString());
-			int num2 = int.Parse(hashtable["intimacy"].ToString());
-			int num3 = int.Parse(hashtable["intimacyLevel"].ToString());
-			int num4 = int.Parse(hashtable["power"].ToString());
-			this.girlList.Add(new Girl(num, num2, num3, num4));
+			int modelId = int.Parse(hashtable["modelId"].ToString());
+			int intimacy = int.Parse(hashtable["intimacy"].ToString());
+			int intimacyLevel = int.Parse(hashtable["intimacyLevel"].ToString());
+			int power = int.Parse(hashtable["power"].ToString());
+			girlList.Add(new Girl(modelId, intimacy, intimacyLevel, power));
 		}
 		TextAsset textAsset = Resources.Load<TextAsset>("GameFiles/Dialog");
 		arrayList = (ArrayList)NGUIJson.jsonDecode(textAsset.text);
 		for (int j = 0; j < arrayList.Count; j++)
 		{
 			Hashtable hashtable = (Hashtable)arrayList[j];
-			GirlManage.stringDic.Add(int.Parse(hashtable["id"].ToString()), hashtable["str"].ToString());
+			stringDic.Add(int.Parse(hashtable["id"].ToString()), hashtable["str"].ToString());
 		}
 		// Offline recovery is one power per minute away, capped at 100; recovery then goes on in
 		// real time.
 		int leaveTotalMinutes = PlayerInfo.GetLeaveTotalMinutes();
-		for (int k = 0; k < this.girlList.Count; k++)
+		for (int k = 0; k < girlList.Count; k++)
 		{
-			Girl girl = this.girlList[k];
+			Girl girl = girlList[k];
 			girl.power = Mathf.Min(100, girl.power + leaveTotalMinutes);
 			if (girl.power < 100)
 			{
 				girl.IsRecover = true;
-				CoroutineRunner.StartCoroutineRunner(this.PowerRecover(girl));
+				CoroutineRunner.StartCoroutineRunner(PowerRecover(girl));
 			}
 		}
 	}
@@ -87,13 +87,13 @@ public class GirlManage
 	/// </summary>
 	public void AddExp(int id)
 	{
-		Girl girl = this.girlList[id];
+		Girl girl = girlList[id];
 		if (girl.intimacyLevel < 3)
 		{
-			int num = UnityEngine.Random.Range(1, 6);
-			girl.intimacy += num;
+			int exp = UnityEngine.Random.Range(1, 6);
+			girl.intimacy += exp;
 			ViewInteract.UpdateExpProgress(girl.intimacy);
-			ViewInteract.PopHeart(num);
+			ViewInteract.PopHeart(exp);
 			if (girl.intimacy > 100)
 			{
 				girl.intimacyLevel++;
@@ -105,7 +105,7 @@ public class GirlManage
 		{
 			girl.intimacy = 100;
 		}
-		this.PowerCast(girl);
+		PowerCast(girl);
 	}
 
 	/// <summary>
@@ -124,7 +124,7 @@ public class GirlManage
 		if (girl.power < 100)
 		{
 			girl.IsRecover = true;
-			CoroutineRunner.StartCoroutineRunner(this.PowerRecover(girl));
+			CoroutineRunner.StartCoroutineRunner(PowerRecover(girl));
 		}
 	}
 
@@ -149,7 +149,6 @@ public class GirlManage
 		}
 		girl.IsRecover = false;
 		ViewInteract.ShowGlassHide(girl);
-		yield break;
 	}
 
 	/// <summary>
@@ -159,7 +158,7 @@ public class GirlManage
 	public string CheckCanTouch(int girlId, int touchID)
 	{
 		string result = "true";
-		Girl girl = this.girlList[girlId];
+		Girl girl = girlList[girlId];
 		if (girl.power < 10)
 		{
 			result = "女友体力不够了";
@@ -191,7 +190,7 @@ public class GirlManage
 
 	public string GetDialog(int ID)
 	{
-		return GirlManage.stringDic[ID];
+		return stringDic[ID];
 	}
 
 	/// <summary>
@@ -200,10 +199,10 @@ public class GirlManage
 	public string GetGirlStr()
 	{
 		ArrayList arrayList = new ArrayList();
-		for (int i = 0; i < this.girlList.Count; i++)
+		for (int i = 0; i < girlList.Count; i++)
 		{
 			Hashtable hashtable = new Hashtable();
-			Girl girl = this.girlList[i];
+			Girl girl = girlList[i];
 			hashtable["modelId"] = girl.modelId;
 			hashtable["intimacy"] = girl.intimacy;
 			hashtable["intimacyLevel"] = girl.intimacyLevel;
