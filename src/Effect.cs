@@ -14,10 +14,10 @@ public class Effect
 	/// </summary>
 	public static void Init()
 	{
-		GameObject[] array = Resources.LoadAll<GameObject>("Effect");
-		for (int i = 0; i < array.Length; i++)
+		GameObject[] prefabs = Resources.LoadAll<GameObject>("Effect");
+		for (int i = 0; i < prefabs.Length; i++)
 		{
-			Effect.effectDic.Add(array[i].name, array[i]);
+			effectDic.Add(prefabs[i].name, prefabs[i]);
 		}
 	}
 
@@ -26,7 +26,7 @@ public class Effect
 	/// </summary>
 	public static void Play(string name, Vector3 pos)
 	{
-		GameObject original = Effect.effectDic[name];
-		UnityEngine.Object.Instantiate(original, pos, original.transform.rotation);
+		GameObject prefab = effectDic[name];
+		UnityEngine.Object.Instantiate(prefab, pos, prefab.transform.rotation);
 	}
 }
