@@ -84,15 +84,13 @@ public class AndroidLogic : MonoBehaviour
     string GetPayBody(int id)
     {
         Product product = ProductDic[id];
-        string body = string.Empty;
         Hashtable ht = new Hashtable();
         ht["id"] = PlayerInfo.ID;
         ht["deviceID"] = PlayerInfo.DeviceID;
         ht["productID"] = product.id;
         ht["productName"] = product.name;
         ht["productPrice"] = product.price;
-        body = NGUIJson.jsonEncode(ht);
-        return body;
+        return NGUIJson.jsonEncode(ht);
     }
 
     public void BuyChicken()

@@ -259,7 +259,7 @@ public class PlotData : MonoBehaviour
                 {
                     if (!roles[j].Equals("null"))
                     {
-                        string[] roleInfo = roles[j].ToString().Split(new char[] { '&' });
+                        string[] roleInfo = roles[j].ToString().Split('&');
                         byte roleID = byte.Parse(roleInfo[0]);
                         float roleX = float.Parse(roleInfo[3].Substring(1, 4));
                         float roleY = float.Parse(roleInfo[3].Substring(6, 4));
@@ -280,7 +280,7 @@ public class PlotData : MonoBehaviour
                         }
                         Vector3 namePos = new Vector3(nameX, nameY * ViewGlobal.ViewHeight, 0);
                         float roleScale = float.Parse(roleInfo[2]) * .7f;
-                        roleObjects[j] = (new RoleObject(roleID, byte.Parse(roleInfo[1]), roleScale, rolePos, namePos));
+                        roleObjects[j] = new RoleObject(roleID, byte.Parse(roleInfo[1]), roleScale, rolePos, namePos);
                     }
                     else
                     {
@@ -320,7 +320,7 @@ public class PlotData : MonoBehaviour
                 int id = int.Parse(ht["id"].ToString());
                 byte bgId = byte.Parse(ht["bgId"].ToString());
                 byte musicId = byte.Parse(ht["musicId"].ToString());
-                string[] btnStrs = ht["btns"].ToString().Split(new char[] { '&' });
+                string[] btnStrs = ht["btns"].ToString().Split('&');
                 int[] btns = new int[btnStrs.Length];
                 for (int j = 0; j < btns.Length; j++)
                 {

@@ -78,10 +78,10 @@ public class PlotManage
         for (int i = 0; i < dataArr.Count; i++)
         {
             Hashtable ht = (Hashtable)dataArr[i];
-            bool isDownLoad = ht["isDownLoad"].ToString().Equals("1") ? true : false;
+            bool isDownLoad = ht["isDownLoad"].ToString().Equals("1");
             int complete = int.Parse(ht["complete"].ToString());
             int failCount = int.Parse(ht["failCount"].ToString());
-            bool isPass = ht["isPass"].ToString().Equals("1") ? true : false;
+            bool isPass = ht["isPass"].ToString().Equals("1");
             storyList[i].isDownLoad = isDownLoad;
             storyList[i].complete = complete;
             storyList[i].failCount = failCount;
@@ -91,7 +91,7 @@ public class PlotManage
         char[] unlockStates = unlockState.ToCharArray();
         for (int i = 0; i < 12; i++)
         {
-            bool ispay = unlockStates[i].ToString().Equals("1") ? true : false;
+            bool ispay = unlockStates[i].ToString().Equals("1");
             storyList[i + 1].isPay = ispay;
         }
 	}
@@ -126,14 +126,13 @@ public class PlotManage
 
     public bool CanEnter()
     {
-        Story curStory = storyList[curPlotId];
         if(PlayerInfo.MaxChicken)
         {
             return true;
         }
         if (PlayerInfo.Chicken < 1)
         {
-            ViewMsg.Open("你的鸡腿不够，2元补满", new EventDelegate.Callback(AndroidLogic.Instance.BuyChicken));
+            ViewMsg.Open("你的鸡腿不够，2元补满", AndroidLogic.Instance.BuyChicken);
             return false;
         }
         PlayerInfo.ChickenSub();

@@ -58,10 +58,8 @@ public class ViewChoose
             btns[i].name = btnList.btns[i].ToString();
 
             BtnObject btn=PlotData.GetBtn( btnList.btns[i]);
-            int text = btn.textId;
-            int color = btn.eventId;
 
-            btns[i].Find("Label").GetComponent<UILabel>().text = PlotData.GetText(text);
+            btns[i].Find("Label").GetComponent<UILabel>().text = PlotData.GetText(btn.textId);
             objList.Add(btns[i]);
         }
 

@@ -118,15 +118,15 @@ public class ViewHome
 		for (int i = 1; i < 13; i++)
 		{
 			Transform item = Grid.Find("Item_" + i);
-			Story plot = PlotManage.GetStory((byte)i);
+			Story plot = PlotManage.GetStory(i);
 			item.Find("Icon").gameObject.SetActive(plot.isPay);
 			item.Find("Lock").gameObject.SetActive(!plot.isPay);
 			// Items 1-6 get delays 1,3,...,11 steps and items 7-12 get 2,4,...,12 (e.g. 7 % 7 * 2
 			// + 2 = 2), so the two rows interleave; one step is 0.05s.
 			if (i > 6)
-				item.transform.DOScale(new Vector3(0, 0, 0), 0.4f).SetDelay((i % 7 * 2 + 2) * 0.05f).From();
+				item.transform.DOScale(Vector3.zero, 0.4f).SetDelay((i % 7 * 2 + 2) * 0.05f).From();
 			else
-				item.transform.DOScale(new Vector3(0, 0, 0), 0.4f).SetDelay((i * 2 - 1) * 0.05f).From();
+				item.transform.DOScale(Vector3.zero, 0.4f).SetDelay((i * 2 - 1) * 0.05f).From();
 		}
 	}
 

@@ -82,7 +82,6 @@ public class ViewInteract
 			item.SetActive(true);
 			item.name = "Item_" + i;
 			item.transform.Find("Icon").GetComponent<UISprite>().spriteName = "head_" + i;
-			Story story = PlotManage.GetStory((byte)i);
 			UIButton btn = item.GetComponent<UIButton>();
 			EventDelegate.Set(btn.onClick, ClickItem);
 		}
@@ -94,7 +93,7 @@ public class ViewInteract
 		for (int i = 1; i < 13; i++)
 		{
 			Transform item = HeadGrid.Find("Item_" + i);
-			Story story = PlotManage.GetStory((byte)i);
+			Story story = PlotManage.GetStory(i);
 			item.Find("Icon").gameObject.SetActive(story.isPass);
 			item.Find("Lock").gameObject.SetActive(!story.isPass);
 		}
